@@ -23,6 +23,9 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
 
 	public CCGooglePlayLeaderBoard()
 	{
+		SA_Singleton<GooglePlayConnection>.instance.ActionConnectionResultReceived += ActionConnectionResultReceived;
+		SA_Singleton<GooglePlayManager>.instance.ActionLeaderboardsLoaded += OnLeaderBoardsLoaded;
+		SA_Singleton<GooglePlayManager>.instance.ActionScoreSubmited += OnScoreSubmited;
 	}
 
 	void OnLeaderBoardsLoaded(GooglePlayResult result)

@@ -7,6 +7,9 @@ using UnityEngine;
 /// </summary>
 public interface CCLeaderboard
 {
+	/// <summary>
+	/// The callback's bool reports whether the leaderboard was found or created.
+	/// </summary>
 	void FindOrCreateLeaderboard(string leaderboard, Action<bool> onComplete);
 
 	void UploadLeaderboardScore(int score);
