@@ -154,7 +154,7 @@ namespace Steamworks
 		}
 
 		/// <summary>A new service with one user, who SteamAPI.Init signs in, and nothing else.</summary>
-		public static CSteamID Reset(string myPersonaName)
+		public static void Reset(string myPersonaName)
 		{
 			SteamAPI.initialized = false;
 			names = new Dictionary<CSteamID, string>();
@@ -166,7 +166,6 @@ namespace Steamworks
 			pending = new List<(SteamAPICall_t, object)>();
 			waiting = new Dictionary<SteamAPICall_t, Action<object>>();
 			me = AddUser(myPersonaName, false);
-			return me;
 		}
 
 		/// <summary>Another user; the avatar is RGBA bytes, top row first.</summary>
