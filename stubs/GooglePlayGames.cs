@@ -138,7 +138,7 @@ public class GooglePlayManager
 	/// time boards.</summary>
 	public void SubmitScoreById(string leaderboardId, long score)
 	{
-		GPLeaderBoard board = GooglePlayService.boards.Find(b => b.id == leaderboardId);
+		GPLeaderBoard board = GooglePlayService.Board(leaderboardId);
 		if (board != null && (!board.scores.TryGetValue(player.playerId, out long old) || score < old))
 		{
 			board.scores[player.playerId] = score;
@@ -149,7 +149,7 @@ public class GooglePlayManager
 	/// <summary>Brings the player's score on the service into the loaded board.</summary>
 	public void UpdatePlayerScore(string leaderboardId, GPBoardTimeSpan timeSpan, GPCollectionType collection)
 	{
-		GPLeaderBoard board = GooglePlayService.boards.Find(b => b.id == leaderboardId);
+		GPLeaderBoard board = GooglePlayService.Board(leaderboardId);
 		if (board != null && leaderBoards.TryGetValue(leaderboardId, out GPLeaderBoard loaded) && board.scores.TryGetValue(player.playerId, out long score))
 		{
 			loaded.scores[player.playerId] = score;
@@ -208,7 +208,12 @@ public class GooglePlayService
 
 	public static void SetScore(string boardId, string playerId, long score)
 	{
-		boards.Find(b => b.id == boardId).scores[playerId] = score;
+		Board(boardId).scores[playerId] = score;
+	}
+
+	internal static GPLeaderBoard Board(string id)
+	{
+		return boards.Find(b => b.id == id);
 	}
 
 	/// <summary>The game's frame, as Unity calls Update: gives the answers due, in the order asked.

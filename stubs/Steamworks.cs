@@ -188,8 +188,7 @@ namespace Steamworks
 		/// <summary>Puts a user's score on a board, made as the game makes its boards when missing.</summary>
 		public static void SetScore(string leaderboard, CSteamID user, int score)
 		{
-			SteamLeaderboard_t handle = FindOrCreate(leaderboard, ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeTimeMilliSeconds);
-			boards[(int) handle.m_SteamLeaderboard - 1].scores[user] = score;
+			Find(FindOrCreate(leaderboard, ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeTimeMilliSeconds)).scores[user] = score;
 		}
 
 		internal static SteamLeaderboard_t FindOrCreate(string name, ELeaderboardSortMethod sortMethod, ELeaderboardDisplayType displayType)
@@ -207,6 +206,12 @@ namespace Steamworks
 		{
 			ulong index = handle.m_SteamLeaderboard;
 			return index >= 1 && index <= (ulong) boards.Count ? boards[(int) index - 1] : null;
+		}
+
+		/// <summary>A board's entries in sort order; none for an unknown board.</summary>
+		internal static List<LeaderboardEntry_t> Ranked(SteamLeaderboard_t handle)
+		{
+			return Find(handle)?.Ranked() ?? new List<LeaderboardEntry_t>();
 		}
 
 		internal static SteamAPICall_t Request(object result)
@@ -252,7 +257,7 @@ namespace Steamworks
 		/// the signed-in user and the friends (Friends).</summary>
 		public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
 		{
-			IEnumerable<LeaderboardEntry_t> entries = SteamService.Find(hSteamLeaderboard)?.Ranked() ?? new List<LeaderboardEntry_t>();
+			IEnumerable<LeaderboardEntry_t> entries = SteamService.Ranked(hSteamLeaderboard);
 			if (eLeaderboardDataRequest == ELeaderboardDataRequest.k_ELeaderboardDataRequestFriends)
 			{
 				entries = entries.Where(e => e.m_steamIDUser == SteamService.me || SteamService.friends.Contains(e.m_steamIDUser));
@@ -262,7 +267,7 @@ namespace Steamworks
 
 		public static SteamAPICall_t DownloadLeaderboardEntriesForUsers(SteamLeaderboard_t hSteamLeaderboard, CSteamID[] prgUsers, int cUsers)
 		{
-			IEnumerable<LeaderboardEntry_t> entries = SteamService.Find(hSteamLeaderboard)?.Ranked() ?? new List<LeaderboardEntry_t>();
+			IEnumerable<LeaderboardEntry_t> entries = SteamService.Ranked(hSteamLeaderboard);
 			return SteamService.Download(entries.Where(e => prgUsers.Take(cUsers).Contains(e.m_steamIDUser)));
 		}
 
