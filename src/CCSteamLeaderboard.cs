@@ -120,6 +120,7 @@ public class CCSteamLeaderboard : CCLeaderboard
 			byte[] imageBytes = new byte[imageWidth * imageHeight * 4];
 			success = SteamUtils.GetImageRGBA(avatar, imageBytes, (int) (imageWidth * imageHeight * 4));
 
+			UnityEngine.Object.Destroy(tempTexture);
 			tempTexture = new Texture2D((int) imageWidth, (int) imageHeight, TextureFormat.RGBA32, false, true);
 			tempTexture.LoadRawTextureData(imageBytes);
 			tempTexture.Apply();
@@ -127,7 +128,9 @@ public class CCSteamLeaderboard : CCLeaderboard
 
 		// Steam image rows run top to bottom and Unity texture rows run bottom to top, so the rows
 		// are mirrored.
-		return FlipTexture(tempTexture);
+		Texture2D flipped = FlipTexture(tempTexture);
+		UnityEngine.Object.Destroy(tempTexture);
+		return flipped;
 	}
 
 	private Texture2D FlipTexture(Texture2D original)

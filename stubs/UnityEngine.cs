@@ -40,7 +40,15 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture
+	public class Object
+	{
+		/// <summary>The engine frees the object's native memory; the stand-in holds none.</summary>
+		public static void Destroy(Object obj)
+		{
+		}
+	}
+
+	public class Texture : Object
 	{
 		public int width { get; protected set; }
 		public int height { get; protected set; }
