@@ -10,13 +10,13 @@ public class CCEpisodeData
 	private int episodeId;
 	private int mapCount;
 	private List<CCLevelData> levels;
-	private int lastLevelId;
+	private int nextFreeLevelId;
 
 	public CCEpisodeData(string name, int episodeId, int firstLevelId, int mapCount)
 	{
 		this.name = name;
 		this.episodeId = episodeId;
-		this.lastLevelId = firstLevelId;
+		this.nextFreeLevelId = firstLevelId;
 		this.mapCount = mapCount;
 		this.CreateLevels();
 	}
@@ -92,6 +92,6 @@ public class CCEpisodeData
 	private int GetNextFreeLevelId()
 	{
 		// Returns the current id, then advances it. It starts at firstLevelId.
-		return lastLevelId++;
+		return nextFreeLevelId++;
 	}
 }
