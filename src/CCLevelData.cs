@@ -4,12 +4,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Save/Retrieves information about the level from xml
+/// Progress is read from saved data keyed by GetHash.
 /// </summary>
 public class CCLevelData
 {
-	/// <summary>
-	/// Progress is read from saved data keyed by GetHash.
-	/// </summary>
 	private static CCInAppPurchases inAppPurchases;
 
 	private string file;
