@@ -124,7 +124,7 @@ public class CCLevelData
 	public bool IsPreviousLevelCompleted()
 	{
 		// Level 101 is the first story level and has no predecessor.
-		return globalIndex == 101 ? true : CCLevelManagerData.GetLevelById(globalIndex - 1).IsCompleted();
+		return globalIndex == 101 || CCLevelManagerData.GetLevelById(globalIndex - 1).IsCompleted();
 	}
 
 	public CCLevelData GetNextLevel()
@@ -134,7 +134,7 @@ public class CCLevelData
 
 	private bool HasNextLevel()
 	{
-		return !(nextLevel == null);
+		return nextLevel != null;
 	}
 
 	public CCLevelData GetPreviousLevel()
